@@ -16,6 +16,16 @@ namespace ObroMex {
 		};
 
 		/// <summary>
+		/// Success, and the two answers of the native calls that return a boolean.
+		/// </summary>
+		public enum ReturnType
+		{
+		    SUCCESS = 0,
+		    RETURN_BOOL_FALSE = 0,
+		    RETURN_BOOL_TRUE = 1
+		};
+
+		/// <summary>
 		/// The delegate types below are handed to native code as function pointers. The caller must
 		/// keep each delegate instance referenced for as long as it is registered. If the garbage
 		/// collector collects it, the native side would call into freed memory.
