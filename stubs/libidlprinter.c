@@ -9,6 +9,7 @@
 #include <stdlib.h>
 #include <string.h>
 #include <unistd.h>
+#include <zlib.h>
 
 #define E_PARAMETER 101
 #define E_FILE 102
@@ -180,4 +181,518 @@ int idlUnregisterCallbackConfiguration(void)
 {
     configurationCallback = NULL;
     return 0;
+}
+
+/* ---- Drawing: the print engine, a plain raster of dots that shows where each object lands ---- */
+
+typedef struct { int width, height, margin; unsigned char *dots; } Page;
+
+static Page **pages;
+static int pageCount, selected;
+static int posX, posY, alignment = 1, direction, widthMag = 1, heightMag = 1, clipping;
+static int renderedWidth, renderedHeight, textSize = 12, textRatio = 100, textEncoding;
+static char barcodeType[16];
+static int barHeight, barWide, barNarrow, barMag, barText, barTextHeight, barTextDistance;
+static int barTextWidthMag, barTextHeightMag, barTextRatio, barEncoding;
+static int barOptions[8], faultyLeft, faultyRight;
+static Page *target;
+static int boxLeft, boxTop, boxWidth, boxHeight;
+
+static Page *page(int id)
+{
+    return id >= 1 && id <= pageCount ? pages[id - 1] : NULL;
+}
+
+int idlInitDrawing(int width, int height, int leftmargin)
+{
+    Page *p = calloc(1, sizeof *p);
+    p->width = width > 0 ? width : 1;
+    p->height = height > 0 ? height : 1;
+    p->margin = leftmargin;
+    p->dots = calloc((size_t)p->width * p->height, 1);
+    pages = realloc(pages, sizeof *pages * (pageCount + 1));
+    pages[pageCount++] = p;
+    return pageCount;
+}
+
+int idlCleanupDrawing(int id)
+{
+    Page *p = page(id);
+    if (p != NULL) {
+        free(p->dots);
+        free(p);
+        pages[id - 1] = NULL;
+    }
+    return 0;
+}
+
+int idlClearDrawing(int id)
+{
+    Page *p = page(id);
+    if (p == NULL) {
+        return E_DRAWING;
+    }
+    memset(p->dots, 0, (size_t)p->width * p->height);
+    return 0;
+}
+
+int idlSelectDrawing(int id)
+{
+    if (page(id) == NULL) {
+        return E_DRAWING;
+    }
+    selected = id;
+    return 0;
+}
+
+int idlSetPrintPosition(int x, int y) { posX = x; posY = y; return 0; }
+int idlSetAlignment(int align) { alignment = align; return 0; }
+int idlSetDirection(int dir) { direction = dir; return 0; }
+int idlSetMagnification(int widthmag, int heightmag) { widthMag = widthmag; heightMag = heightmag; return 0; }
+int idlSetClipping(int flag) { clipping = flag; return 0; }
+int idlGetRenderedWidth(void) { return renderedWidth; }
+int idlGetRenderedHeight(void) { return renderedHeight; }
+NOOP(idlImageBufPngGen)
+
+/* Puts a w x h box with its top left at (left, top) of the selected page, x shifted by the margin. */
+static int placeAt(int left, int top, int w, int h)
+{
+    target = page(selected);
+    if (target == NULL) {
+        return E_DRAWING;
+    }
+    renderedWidth = boxWidth = w;
+    renderedHeight = boxHeight = h;
+    boxLeft = left + target->margin;
+    boxTop = top;
+    if (!clipping && (boxLeft < 0 || boxTop < 0 || boxLeft + w > target->width || boxTop + h > target->height)) {
+        return E_FIELD;
+    }
+    return 0;
+}
+
+/* Places the box at the print position by the alignment: 1..9 as on a keypad, 1 left bottom. */
+static int place(int w, int h)
+{
+    int row = (alignment - 1) / 3, column = (alignment - 1) % 3;
+    return placeAt(posX - column * w / 2, posY - (2 - row) * h / 2, w, h);
+}
+
+/* Blackens a rectangle given in box coordinates, cut at the page's edge. */
+static void fill(int x, int y, int w, int h)
+{
+    for (int j = y; j < y + h; j++) {
+        for (int i = x; i < x + w; i++) {
+            int px = boxLeft + i, py = boxTop + j;
+            if (px >= 0 && py >= 0 && px < target->width && py < target->height) {
+                target->dots[py * target->width + px] = 1;
+            }
+        }
+    }
+}
+
+/* Like fill, also cut at the box's edge. */
+static void fillInBox(int x, int y, int w, int h)
+{
+    if (x < 0) { w += x; x = 0; }
+    if (y < 0) { h += y; y = 0; }
+    fill(x, y, x + w > boxWidth ? boxWidth - x : w, y + h > boxHeight ? boxHeight - y : h);
+}
+
+static void outline(int w, int h, int lineWidth)
+{
+    if (lineWidth > 0) {
+        fill(0, 0, w, lineWidth);
+        fill(0, h - lineWidth, w, lineWidth);
+        fill(0, 0, lineWidth, h);
+        fill(w - lineWidth, 0, lineWidth, h);
+    }
+}
+
+int idlRenderBox(int width, int height, int linewidth)
+{
+    int result = place(width, height);
+    if (result == 0) {
+        outline(width, height, linewidth);
+    }
+    return result;
+}
+
+int idlRenderEllipse(int width, int height, int linewidth)
+{
+    double rx = width / 2.0, ry = height / 2.0, ix = rx - linewidth, iy = ry - linewidth;
+    int result = place(width, height);
+    for (int y = 0; result == 0 && y < height; y++) {
+        for (int x = 0; x < width; x++) {
+            double dx = x + 0.5 - rx, dy = y + 0.5 - ry;
+            if (dx * dx / (rx * rx) + dy * dy / (ry * ry) <= 1.0
+                && (ix <= 0 || iy <= 0 || dx * dx / (ix * ix) + dy * dy / (iy * iy) > 1.0)) {
+                fill(x, y, 1, 1);
+            }
+        }
+    }
+    return result;
+}
+
+int idlRenderLine(int x1, int y1, int x2, int y2, int linewidth)
+{
+    int left = x1 < x2 ? x1 : x2, top = y1 < y2 ? y1 : y2;
+    int dx = x2 - x1, dy = y2 - y1, steps = abs(dx) > abs(dy) ? abs(dx) : abs(dy);
+    int result = placeAt(left, top, abs(dx) + linewidth, abs(dy) + linewidth);
+    for (int k = 0; result == 0 && k <= steps; k++) {
+        int x = x1 + (steps ? dx * k / steps : 0), y = y1 + (steps ? dy * k / steps : 0);
+        fill(x - left, y - top, linewidth, linewidth);
+    }
+    return result;
+}
+
+/* Copies the bytes that are drawn: all of them, less those from a start to the next stop character. */
+static int visible(const unsigned char *data, int length, int startc, int stopc, unsigned char *out)
+{
+    int count = 0, hidden = 0;
+    for (int i = 0; i < length; i++) {
+        if (!hidden && data[i] == startc) {
+            hidden = 1;
+        } else if (hidden) {
+            hidden = data[i] != stopc;
+        } else {
+            out[count++] = data[i];
+        }
+    }
+    return count;
+}
+
+static int cellWidth(int size, int ratio, int mag)
+{
+    int width = size * ratio / 200;
+    return (width < 1 ? 1 : width) * mag;
+}
+
+static int renderText(const unsigned char *data, int length, int startc, int stopc)
+{
+    unsigned char *shown = malloc((size_t)length + 1);
+    int count = visible(data, length, startc, stopc, shown);
+    int cell = cellWidth(textSize, textRatio, widthMag), result = place(count * cell, textSize * heightMag);
+    if (result == 0) {
+        fill(0, 0, count * cell, textSize * heightMag);
+    }
+    free(shown);
+    return result;
+}
+
+int idlRenderText(const unsigned char *data, int length) { return renderText(data, length, -1, -1); }
+
+int idlRenderInlineFormText(const unsigned char *data, int length, int startc, int stopc)
+{
+    return renderText(data, length, startc, stopc);
+}
+
+int idlRenderInlineFormTextBox(const unsigned char *data, int length, int boxW, int boxH,
+    int lineWidth, int horizontalOffset, int verticalOffset, const unsigned char *lineDelimiter,
+    const unsigned char *softDelimiter, int startc, int stopc)
+{
+    unsigned char *shown = malloc((size_t)length + 1);
+    int count = visible(data, length, startc, stopc, shown), cell = cellWidth(textSize, textRatio, widthMag);
+    int lineHeight = textSize * heightMag, x = horizontalOffset, y = verticalOffset;
+    int result = place(boxW, boxH);
+    (void)softDelimiter;
+    if (result == 0) {
+        outline(boxW, boxH, lineWidth);
+        for (int i = 0; i < count && y < boxH; i++) {
+            if (lineDelimiter != NULL && shown[i] == lineDelimiter[0]) {
+                x = horizontalOffset;
+                y += lineHeight;
+            } else {
+                fillInBox(x, y, cell, lineHeight);
+                x += cell;
+            }
+        }
+    }
+    free(shown);
+    return result;
+}
+
+int idlRenderTextBox(const unsigned char *data, int length, int boxW, int boxH, int lineWidth,
+    int horizontalOffset, int verticalOffset, const unsigned char *lineDelimiter,
+    const unsigned char *softDelimiter)
+{
+    return idlRenderInlineFormTextBox(data, length, boxW, boxH, lineWidth, horizontalOffset,
+        verticalOffset, lineDelimiter, softDelimiter, -1, -1);
+}
+
+int idlSetTextCharEncoding(int encodingId) { textEncoding = encodingId; return 0; }
+int idlSetTextFont(const char *name) { (void)name; return 0; }
+int idlSetTextSize(int points) { textSize = points; return 0; }
+int idlSetTextSlant(int slant) { (void)slant; return 0; }
+int idlSetTextSizeRatio(int widthEnlargement) { textRatio = widthEnlargement; return 0; }
+
+static const char *barcodeTypes[] = { "CODE39", "CODE128", "EAN8", "EAN13", "UPCA", "INT2OF5",
+    "QRCODE", "DATAMATRIX", "PDF417" };
+
+int idlSetBarcodeDefault(void)
+{
+    barcodeType[0] = '\0';
+    barHeight = 100;
+    barWide = 3;
+    barNarrow = barMag = 1;
+    barText = 0;
+    memset(barOptions, 0, sizeof barOptions);
+    return 0;
+}
+
+int idlSelectBarcode(const char *type)
+{
+    barcodeType[0] = '\0';
+    for (int i = 0; i < 9; i++) {
+        if (type != NULL && strcmp(type, barcodeTypes[i]) == 0) {
+            strcpy(barcodeType, type);
+            return 0;
+        }
+    }
+    return E_BARCODE_TYPE;
+}
+
+int idlSetBarcodeHeight(int height) { barHeight = height; return 0; }
+int idlSetBarcodeRatio(int wide, int narrow) { barWide = wide; barNarrow = narrow; return 0; }
+int idlSetBarcodeWidthMag(int widthmag) { barMag = widthmag; return 0; }
+int idlSetBarcodeFaultyDotAdj(int left, int right) { faultyLeft = left; faultyRight = right; return 0; }
+int idlSetBarcodeEnc(int encodingId) { barEncoding = encodingId; return 0; }
+int idlSetBarcodeDisableText(void) { barText = 0; return 0; }
+
+int idlSetBarcodeOption(int optid, int optval)
+{
+    if (optid >= 1 && optid <= 7) {
+        barOptions[optid] = optval;
+    }
+    return 0;
+}
+
+int idlSetBarcodeFont(const char *name, int height, int slant, int dist, int widthMag_,
+    int heightMag_, int widthEnlarge, int align, int horOffs, int verOffs)
+{
+    (void)name; (void)slant; (void)align; (void)horOffs; (void)verOffs;
+    barText = 1;
+    barTextHeight = height;
+    barTextDistance = dist;
+    barTextWidthMag = widthMag_;
+    barTextHeightMag = heightMag_;
+    barTextRatio = widthEnlarge;
+    return 0;
+}
+
+int idlRenderBarcode(const unsigned char *data, int length)
+{
+    int twoD = strcmp(barcodeType, "QRCODE") == 0 || strcmp(barcodeType, "DATAMATRIX") == 0
+        || strcmp(barcodeType, "PDF417") == 0;
+    int digits = strcmp(barcodeType, "EAN8") == 0 || strcmp(barcodeType, "EAN13") == 0
+        || strcmp(barcodeType, "UPCA") == 0 || strcmp(barcodeType, "INT2OF5") == 0;
+    int bits = length * 8, side = 0, module = barNarrow * barMag, width = 0, height, textWidth = 0;
+    int textCell = cellWidth(barTextHeight, barTextRatio, barTextWidthMag), result;
+    if (barcodeType[0] == '\0') {
+        return E_BARCODE_TYPE;
+    }
+    for (int i = 0; i < length; i++) {
+        if (digits && (data[i] < '0' || data[i] > '9')) {
+            return E_BARCODE_DATA;
+        }
+    }
+    if (twoD) {
+        while (side * side < bits) {
+            side++;
+        }
+        width = height = side * module;
+    } else {
+        for (int k = 0; k < bits; k++) {
+            width += ((data[k / 8] >> (7 - k % 8)) & 1 ? barWide : barNarrow) * barMag + (k ? module : 0);
+        }
+        height = barHeight;
+    }
+    if (barText) {
+        textWidth = length * textCell;
+    }
+    result = place(textWidth > width ? textWidth : width,
+        height + (barText ? barTextDistance + barTextHeight * barTextHeightMag : 0));
+    for (int k = 0, x = 0; result == 0 && k < bits; k++) {
+        int bit = (data[k / 8] >> (7 - k % 8)) & 1;
+        if (twoD) {
+            if (bit) {
+                fill(k % side * module, k / side * module, module, module);
+            }
+        } else {
+            x += k ? module : 0;
+            fill(x, 0, (bit ? barWide : barNarrow) * barMag, height);
+            x += (bit ? barWide : barNarrow) * barMag;
+        }
+    }
+    if (result == 0 && barText) {
+        fill(0, height + barTextDistance, textWidth, barTextHeight * barTextHeightMag);
+    }
+    return result;
+}
+
+static int le32(const unsigned char *b) { return b[0] | b[1] << 8 | b[2] << 16 | (int)((unsigned)b[3] << 24); }
+static int be32(const unsigned char *b) { return (int)((unsigned)b[0] << 24) | b[1] << 16 | b[2] << 8 | b[3]; }
+
+/* Reads the size from a BMP or PNG file's header; -1 when the file is missing or neither. */
+static int imageSize(const char *file, int *width, int *height)
+{
+    unsigned char b[26];
+    FILE *f = file != NULL ? fopen(file, "rb") : NULL;
+    size_t n = f != NULL ? fread(b, 1, sizeof b, f) : 0;
+    if (f != NULL) {
+        fclose(f);
+    }
+    if (n >= 26 && b[0] == 'B' && b[1] == 'M') {
+        *width = le32(b + 18);
+        *height = abs(le32(b + 22));
+        return 0;
+    }
+    if (n >= 24 && memcmp(b, "\x89PNG\r\n\x1a\n", 8) == 0) {
+        *width = be32(b + 16);
+        *height = be32(b + 20);
+        return 0;
+    }
+    return -1;
+}
+
+int idlRenderImage(const char *imagename)
+{
+    int width, height, result;
+    if (imageSize(imagename, &width, &height) != 0) {
+        return E_IMAGE;
+    }
+    result = place(width, height);
+    if (result == 0) {
+        outline(width, height, 1);
+    }
+    return result;
+}
+
+int idlMirrorImageBufferVertical(int id)
+{
+    Page *p = page(id);
+    if (p == NULL) {
+        return E_DRAWING;
+    }
+    for (int y = 0; y < p->height; y++) {
+        unsigned char *row = p->dots + (size_t)y * p->width;
+        for (int x = 0; x < p->width / 2; x++) {
+            unsigned char dot = row[x];
+            row[x] = row[p->width - 1 - x];
+            row[p->width - 1 - x] = dot;
+        }
+    }
+    return 0;
+}
+
+int idlMirrorImageBufferHorizontal(int id)
+{
+    Page *p = page(id);
+    unsigned char *row;
+    if (p == NULL) {
+        return E_DRAWING;
+    }
+    row = malloc((size_t)p->width);
+    for (int y = 0; y < p->height / 2; y++) {
+        unsigned char *top = p->dots + (size_t)y * p->width, *bottom = p->dots + (size_t)(p->height - 1 - y) * p->width;
+        memcpy(row, top, (size_t)p->width);
+        memcpy(top, bottom, (size_t)p->width);
+        memcpy(bottom, row, (size_t)p->width);
+    }
+    free(row);
+    return 0;
+}
+
+static void put32(unsigned char *b, unsigned value, int bigEndian)
+{
+    for (int i = 0; i < 4; i++) {
+        b[bigEndian ? 3 - i : i] = (unsigned char)(value >> (8 * i));
+    }
+}
+
+static void pngChunk(FILE *f, const char *type, const unsigned char *data, unsigned length)
+{
+    unsigned char b[4];
+    put32(b, length, 1);
+    fwrite(b, 1, 4, f);
+    fwrite(type, 1, 4, f);
+    fwrite(data, 1, length, f);
+    put32(b, (unsigned)crc32(crc32(0, (const Bytef *)type, 4), data, length), 1);
+    fwrite(b, 1, 4, f);
+}
+
+/* An 8-bit greyscale PNG: black dots on white. */
+static void writePng(FILE *f, const Page *p)
+{
+    uLong rawLength = (uLong)p->height * (p->width + 1);
+    uLongf packedLength = compressBound(rawLength);
+    unsigned char *raw = malloc(rawLength), *packed = malloc(packedLength);
+    unsigned char header[13] = { 0, 0, 0, 0, 0, 0, 0, 0, 8, 0, 0, 0, 0 };
+    for (int y = 0; y < p->height; y++) {
+        raw[(size_t)y * (p->width + 1)] = 0;
+        for (int x = 0; x < p->width; x++) {
+            raw[(size_t)y * (p->width + 1) + 1 + x] = p->dots[(size_t)y * p->width + x] ? 0 : 255;
+        }
+    }
+    compress(packed, &packedLength, raw, rawLength);
+    put32(header, (unsigned)p->width, 1);
+    put32(header + 4, (unsigned)p->height, 1);
+    fwrite("\x89PNG\r\n\x1a\n", 1, 8, f);
+    pngChunk(f, "IHDR", header, 13);
+    pngChunk(f, "IDAT", packed, (unsigned)packedLength);
+    pngChunk(f, "IEND", (const unsigned char *)"", 0);
+    free(raw);
+    free(packed);
+}
+
+/* A 1-bit BMP, bottom row first: palette entry 0 white, 1 black, so a set bit is a dot. */
+static void writeBmp(FILE *f, const Page *p)
+{
+    unsigned rowLength = (unsigned)(p->width + 31) / 32 * 4, size = rowLength * p->height;
+    unsigned char header[62] = { 'B', 'M' }, *row = malloc(rowLength);
+    put32(header + 2, 62 + size, 0);
+    put32(header + 10, 62, 0);
+    put32(header + 14, 40, 0);
+    put32(header + 18, (unsigned)p->width, 0);
+    put32(header + 22, (unsigned)p->height, 0);
+    header[26] = 1;
+    header[28] = 1;
+    put32(header + 34, size, 0);
+    header[46] = 2;
+    memset(header + 54, 0xFF, 3);
+    fwrite(header, 1, sizeof header, f);
+    for (int y = p->height - 1; y >= 0; y--) {
+        memset(row, 0, rowLength);
+        for (int x = 0; x < p->width; x++) {
+            if (p->dots[(size_t)y * p->width + x]) {
+                row[x / 8] |= (unsigned char)(0x80 >> (x % 8));
+            }
+        }
+        fwrite(row, 1, rowLength, f);
+    }
+    free(row);
+}
+
+int idlExportImageBuffer(int id, const char *filename)
+{
+    Page *p = page(id);
+    size_t n = filename != NULL ? strlen(filename) : 0;
+    int png = n > 4 && strcmp(filename + n - 4, ".png") == 0, bmp = n > 4 && strcmp(filename + n - 4, ".bmp") == 0;
+    FILE *f;
+    if (p == NULL) {
+        return E_DRAWING;
+    }
+    if (!png && !bmp) {
+        return E_FILE;
+    }
+    f = fopen(filename, "wb");
+    if (f == NULL) {
+        return E_FILE;
+    }
+    if (png) {
+        writePng(f, p);
+    } else {
+        writeBmp(f, p);
+    }
+    return fclose(f) == 0 ? 0 : E_FILE;
 }
