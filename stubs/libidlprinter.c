@@ -8,6 +8,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <time.h>
 #include <unistd.h>
 #include <zlib.h>
 
@@ -695,4 +696,341 @@ int idlExportImageBuffer(int id, const char *filename)
         writeBmp(f, p);
     }
     return fclose(f) == 0 ? 0 : E_FILE;
+}
+
+/* ---- Display, timers, keypad, LEDs ---- */
+
+typedef void (*MouseCallback)(void *data, void *evas, void *evasObject, void *ev);
+typedef int (*TimerCallback)(void *data);
+typedef void (*ButtonCallback)(int keycode);
+
+enum { REMOVED, TEXT_OBJECT, IMAGE_OBJECT, RECTANGLE_OBJECT, LINE_OBJECT };
+enum { MOUSE_DOWN, MOUSE_UP, MOUSE_MOVE };
+
+typedef struct {
+    int kind, x, y, width, height, layer, shown, autoSize, fontSize;
+    unsigned color;
+    char text[256], font[64], file[256];
+    MouseCallback mouse[3];
+} DisplayObject;
+
+typedef struct { int ms; long due; TimerCallback callback; } Timer;
+
+static DisplayObject *objects;
+static int objectCount;
+static Timer *timers;
+static int timerCount;
+static volatile int stopRequested;
+static ButtonCallback buttonCallback;
+static int ledStates[14];
+
+static DisplayObject *object(int id)
+{
+    return id >= 1 && id <= objectCount && objects[id - 1].kind != REMOVED ? &objects[id - 1] : NULL;
+}
+
+/* Text and images created with size -1 take the size of what they show. */
+static void autoSize(DisplayObject *o)
+{
+    if (o->autoSize && o->kind == TEXT_OBJECT) {
+        o->width = (int)strlen(o->text) * o->fontSize / 2;
+        o->height = o->fontSize;
+    } else if (o->autoSize && o->kind == IMAGE_OBJECT && imageSize(o->file, &o->width, &o->height) != 0) {
+        o->width = o->height = 0;
+    }
+}
+
+static int create(int kind, int x, int y, int xs, int ys, int layer)
+{
+    DisplayObject *o;
+    objects = realloc(objects, sizeof *objects * (objectCount + 1));
+    o = &objects[objectCount++];
+    memset(o, 0, sizeof *o);
+    o->kind = kind;
+    o->x = x;
+    o->y = y;
+    o->width = xs;
+    o->height = ys;
+    o->layer = layer;
+    o->autoSize = xs < 0 || ys < 0;
+    return objectCount;
+}
+
+static void setText(DisplayObject *o, const char *text, const char *fontName, int fontSize, unsigned rgbaColor)
+{
+    snprintf(o->text, sizeof o->text, "%s", text != NULL ? text : "");
+    snprintf(o->font, sizeof o->font, "%s", fontName != NULL ? fontName : "");
+    o->fontSize = fontSize;
+    o->color = rgbaColor;
+    autoSize(o);
+}
+
+static void setLine(DisplayObject *o, int x, int y, int x2, int y2, unsigned rgbaColor)
+{
+    o->x = x < x2 ? x : x2;
+    o->y = y < y2 ? y : y2;
+    o->width = abs(x2 - x);
+    o->height = abs(y2 - y);
+    o->color = rgbaColor;
+}
+
+int idlInitUILED(int ledid) { return ledid >= 0 && ledid < 14 ? 0 : E_DEVICE; }
+int idlCleanupUILED(int ledid) { (void)ledid; return 0; }
+int idlCleanupUI(int restartNormalUI) { (void)restartNormalUI; return 0; }
+NOOP(idlInitUI)
+NOOP(idlInitUICanvas)
+NOOP(idlCleanupUICanvas)
+NOOP(idlInitUIKeypad)
+NOOP(idlCleanupUIKeypad)
+int idlUIGetWidth(void) { return 240; }
+int idlUIGetHeight(void) { return 320; }
+int idlUIGetTouch(void) { return 1; }
+int idlUIGetDisplay(void) { return 1; }
+int idlUISetDirtyArea(int x, int y, int w, int h) { (void)x; (void)y; (void)w; (void)h; return 0; }
+
+int idlUICreateTextObject(int x, int y, int xs, int ys, int layer, const char *text,
+    const char *fontName, int fontSize, unsigned rgbaColor)
+{
+    int id = create(TEXT_OBJECT, x, y, xs, ys, layer);
+    setText(object(id), text, fontName, fontSize, rgbaColor);
+    return id;
+}
+
+int idlUIUpdateTextProperties(int objectId, const char *text, const char *fontName, int fontSize,
+    unsigned rgbaColor)
+{
+    DisplayObject *o = object(objectId);
+    if (o == NULL) {
+        return E_DEVICE;
+    }
+    setText(o, text, fontName, fontSize, rgbaColor);
+    return 0;
+}
+
+int idlUIUpdateImageProperties(int objectId, const char *filepath)
+{
+    DisplayObject *o = object(objectId);
+    if (o == NULL) {
+        return E_DEVICE;
+    }
+    snprintf(o->file, sizeof o->file, "%s", filepath != NULL ? filepath : "");
+    autoSize(o);
+    return 0;
+}
+
+int idlUICreateImageObject(int x, int y, int xs, int ys, int layer, const char *filepath)
+{
+    int id = create(IMAGE_OBJECT, x, y, xs, ys, layer);
+    idlUIUpdateImageProperties(id, filepath);
+    return id;
+}
+
+int idlUICreateRectangleObject(int x, int y, int xs, int ys, unsigned rgbaColor)
+{
+    int id = create(RECTANGLE_OBJECT, x, y, xs, ys, 0);
+    object(id)->color = rgbaColor;
+    return id;
+}
+
+int idlUICreateLineObject(int x, int y, int x2, int y2, unsigned rgbaColor)
+{
+    int id = create(LINE_OBJECT, x, y, 0, 0, 0);
+    setLine(object(id), x, y, x2, y2, rgbaColor);
+    return id;
+}
+
+int idlUIUpdateLinePropertiesObject(int objectId, int x, int y, int x2, int y2, unsigned rgbaColor)
+{
+    DisplayObject *o = object(objectId);
+    if (o == NULL) {
+        return E_DEVICE;
+    }
+    setLine(o, x, y, x2, y2, rgbaColor);
+    return 0;
+}
+
+int idlUIUpdateColor(int objectId, unsigned rgbaColor)
+{
+    DisplayObject *o = object(objectId);
+    if (o == NULL) {
+        return E_DEVICE;
+    }
+    o->color = rgbaColor;
+    return 0;
+}
+
+/* A size below 0 keeps the object's size. */
+int idlUIUpdateGeometry(int objectId, int x, int y, int xs, int ys)
+{
+    DisplayObject *o = object(objectId);
+    if (o == NULL) {
+        return E_DEVICE;
+    }
+    o->x = x;
+    o->y = y;
+    if (xs >= 0 && ys >= 0) {
+        o->width = xs;
+        o->height = ys;
+    }
+    return 0;
+}
+
+int idlUIUpdateLayer(int objectId, int layer)
+{
+    DisplayObject *o = object(objectId);
+    if (o == NULL) {
+        return E_DEVICE;
+    }
+    o->layer = layer;
+    return 0;
+}
+
+static int show(int objectId, int shown)
+{
+    DisplayObject *o = object(objectId);
+    if (o == NULL) {
+        return E_DEVICE;
+    }
+    o->shown = shown;
+    return 0;
+}
+
+int idlUIShowObject(int objectId) { return show(objectId, 1); }
+int idlUIHideObject(int objectId) { return show(objectId, 0); }
+
+int idlUIRemoveObject(int objectId)
+{
+    DisplayObject *o = object(objectId);
+    if (o == NULL) {
+        return E_DEVICE;
+    }
+    o->kind = REMOVED;
+    return 0;
+}
+
+int idlUIGetObjectWidth(int objectId) { return object(objectId) != NULL ? object(objectId)->width : E_DEVICE; }
+int idlUIGetObjectHeight(int objectId) { return object(objectId) != NULL ? object(objectId)->height : E_DEVICE; }
+
+static int setMouse(int objectId, int kind, MouseCallback callback)
+{
+    DisplayObject *o = object(objectId);
+    if (o == NULL) {
+        return E_DEVICE;
+    }
+    o->mouse[kind] = callback;
+    return 0;
+}
+
+int idlUIRegisterCallbackMouseDown(int objectId, MouseCallback cb) { return setMouse(objectId, MOUSE_DOWN, cb); }
+int idlUIUnregisterCallbackMouseDown(int objectId, MouseCallback cb) { (void)cb; return setMouse(objectId, MOUSE_DOWN, NULL); }
+int idlUIRegisterCallbackMouseUp(int objectId, MouseCallback cb) { return setMouse(objectId, MOUSE_UP, cb); }
+int idlUIUnregisterCallbackMouseUp(int objectId, MouseCallback cb) { (void)cb; return setMouse(objectId, MOUSE_UP, NULL); }
+int idlUIRegisterCallbackMouseMove(int objectId, MouseCallback cb) { return setMouse(objectId, MOUSE_MOVE, cb); }
+int idlUIUnregisterCallbackMouseMove(int objectId, MouseCallback cb) { (void)cb; return setMouse(objectId, MOUSE_MOVE, NULL); }
+
+/* The event that mouse callbacks get is the touched point, x then y. */
+int idlUIEventGetXCoord(const int *ev) { return ev[0]; }
+int idlUIEventGetYCoord(const int *ev) { return ev[1]; }
+
+/* Test-side control: a touch at (x, y), kind 0 down, 1 up, 2 move. Returns the object touched. */
+int idlStubTouch(int kind, int x, int y)
+{
+    int touched = 0, ev[2] = { x, y };
+    for (int id = 1; id <= objectCount; id++) {
+        DisplayObject *o = object(id);
+        if (o != NULL && o->shown && x >= o->x && x < o->x + o->width && y >= o->y && y < o->y + o->height
+            && (touched == 0 || o->layer >= objects[touched - 1].layer)) {
+            touched = id;
+        }
+    }
+    if (touched != 0 && kind >= 0 && kind < 3 && objects[touched - 1].mouse[kind] != NULL) {
+        objects[touched - 1].mouse[kind](NULL, NULL, NULL, ev);
+    }
+    return touched;
+}
+
+static long now(void)
+{
+    struct timespec t;
+    clock_gettime(CLOCK_MONOTONIC, &t);
+    return t.tv_sec * 1000L + t.tv_nsec / 1000000L;
+}
+
+int idlUIRegisterCallbackTimer(int msInterval, TimerCallback callbackFuncP)
+{
+    timers = realloc(timers, sizeof *timers * (timerCount + 1));
+    timers[timerCount].ms = msInterval;
+    timers[timerCount].due = now() + msInterval;
+    timers[timerCount].callback = callbackFuncP;
+    return ++timerCount;
+}
+
+int idlUIUnregisterCallbackTimer(int timerId)
+{
+    if (timerId < 1 || timerId > timerCount) {
+        return E_DEVICE;
+    }
+    timers[timerId - 1].callback = NULL;
+    return 0;
+}
+
+/* Calls each timer when it is due until idlUIStopMainLoop is called. */
+int idlUIMainLoop(void)
+{
+    while (!stopRequested) {
+        for (int i = 0; i < timerCount && !stopRequested; i++) {
+            TimerCallback callback = timers[i].callback;
+            if (callback != NULL && now() >= timers[i].due) {
+                timers[i].due = now() + timers[i].ms;
+                if (callback(NULL) == 0 && timers[i].callback == callback) {
+                    timers[i].callback = NULL;
+                }
+            }
+        }
+        usleep(1000);
+    }
+    stopRequested = 0;
+    return 0;
+}
+
+int idlUIStopMainLoop(void)
+{
+    stopRequested = 1;
+    return 0;
+}
+
+int idlUIRegisterCallbackButton(ButtonCallback callbackP)
+{
+    buttonCallback = callbackP;
+    return 0;
+}
+
+int idlUIUnregisterCallbackButton(void)
+{
+    buttonCallback = NULL;
+    return 0;
+}
+
+/* Test-side control: a key event as the keypad sends it; 1 if a callback got it. */
+int idlStubKey(int keycode)
+{
+    if (buttonCallback == NULL) {
+        return 0;
+    }
+    buttonCallback(keycode);
+    return 1;
+}
+
+int idlUIGetLED(int ledid)
+{
+    return idlInitUILED(ledid) == 0 ? ledStates[ledid] : E_DEVICE;
+}
+
+int idlUISetLED(int ledid, int ledstate)
+{
+    if (idlInitUILED(ledid) != 0) {
+        return E_DEVICE;
+    }
+    ledStates[ledid] = ledstate;
+    return 0;
 }
