@@ -5,9 +5,13 @@
  * and computes each answer from what it was given. Its state is static and process-wide.
  * The idlStub* functions are test-side controls that only tests call.
  */
+#define _GNU_SOURCE
+#include <fcntl.h>
+#include <pthread.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <termios.h>
 #include <time.h>
 #include <unistd.h>
 #include <zlib.h>
@@ -1032,5 +1036,188 @@ int idlUISetLED(int ledid, int ledstate)
         return E_DEVICE;
     }
     ledStates[ledid] = ledstate;
+    return 0;
+}
+
+/* ---- Ports and radio ---- */
+
+typedef void (*CloseCallback)(void);
+typedef struct { char name[64], address[32], pin[32]; } BluetoothDevice;
+
+static int industrialPorts[5];
+static BluetoothDevice inRange[16];
+static int inRangeCount, pendingHidClients, pendingClients, nextDevice;
+static CloseCallback closeCallbacks[64];
+
+NOOP(idlInitCommunication)
+NOOP(idlCleanupCommunication)
+NOOP(idlInitComAutohunt)
+NOOP(idlCleanupComAutohunt)
+NOOP(idlInitComBtClient)
+NOOP(idlCleanupComBtClient)
+NOOP(idlInitComBtListener)
+NOOP(idlCleanupComBtListener)
+NOOP(idlInitComIndustrial)
+NOOP(idlCleanupComIndustrial)
+NOOP(idlInitComSerial)
+NOOP(idlCleanupComSerial)
+NOOP(idlInitComTcpClient)
+NOOP(idlCleanupComTcpClient)
+NOOP(idlInitComTcpListener)
+NOOP(idlCleanupComTcpListener)
+NOOP(idlInitComUsbHost)
+NOOP(idlCleanupComUsbHost)
+
+int idlComUpdateDataLED(void)
+{
+    ledStates[3] = 1;
+    return 0;
+}
+
+int idlComIndustrialSetPort(int port, int sig)
+{
+    if (port < 1 || port > 4) {
+        return E_PORT;
+    }
+    industrialPorts[port] = sig != 0;
+    return 0;
+}
+
+int idlComIndustrialGetPort(int port)
+{
+    return port < 1 || port > 4 ? E_PORT : industrialPorts[port];
+}
+
+/* Every device path that exists is taken for an application device, whose HID name is empty. */
+int idlComUsbGetHIDName(const char *portName, char *hidName, int maxlength)
+{
+    if (portName == NULL || access(portName, F_OK) != 0) {
+        return E_DEVICE;
+    }
+    copyOut(hidName, "", maxlength);
+    return 0;
+}
+
+int idlComBtClientDiscover(int duration, int maxDevices)
+{
+    (void)duration;
+    return inRangeCount < maxDevices ? inRangeCount : maxDevices;
+}
+
+int idlComBtClientGetDiscovered(int no, char *name, int nameLen, char *addr, int addrLen)
+{
+    if (no < 0 || no >= inRangeCount) {
+        return E_DEVICE;
+    }
+    copyOut(name, inRange[no].name, nameLen);
+    copyOut(addr, inRange[no].address, addrLen);
+    return 0;
+}
+
+int idlComBtClientConnect(const char *addr, const char *pin)
+{
+    for (int i = 0; i < inRangeCount; i++) {
+        if (addr != NULL && strcmp(inRange[i].address, addr) == 0) {
+            if (inRange[i].pin[0] != '\0' && (pin == NULL || strcmp(inRange[i].pin, pin) != 0)) {
+                return E_PIN;
+            }
+            pendingHidClients++;
+            return 0;
+        }
+    }
+    return E_DEVICE;
+}
+
+int idlComBtHasPendingHidClients(void) { return pendingHidClients > 0; }
+int idlComBtHasPendingClients(void) { return pendingClients > 0; }
+
+static int acceptPending(int *pending)
+{
+    if (*pending == 0) {
+        return -1;
+    }
+    (*pending)--;
+    return nextDevice++;
+}
+
+int idlComBtAcceptHidClient(void) { return acceptPending(&pendingHidClients); }
+int idlComBtAcceptClient(void) { return acceptPending(&pendingClients); }
+
+int idlComBtRegisterCloseCallback(int devId, CloseCallback callbackP)
+{
+    if (devId < 0 || devId >= 64) {
+        return E_DEVICE;
+    }
+    closeCallbacks[devId] = callbackP;
+    return 0;
+}
+
+/* The remote device: echoes back every byte written to the terminal. */
+static void *echo(void *master)
+{
+    char buffer[256];
+    ssize_t n;
+    while ((n = read((int)(long)master, buffer, sizeof buffer)) > 0) {
+        if (write((int)(long)master, buffer, (size_t)n) != n) {
+            break;
+        }
+    }
+    return NULL;
+}
+
+/* Opens a raw pseudo-terminal and links deviceName to it; the terminal's far end is the remote device. */
+int idlComConfigureTTY(const char *deviceName)
+{
+    struct termios raw;
+    pthread_t thread;
+    int master = posix_openpt(O_RDWR | O_NOCTTY), terminal;
+    if (master < 0 || grantpt(master) != 0 || unlockpt(master) != 0) {
+        return E_DEVICE;
+    }
+    /* The terminal stays open, so that the far end lasts when the application closes its side. */
+    terminal = open(ptsname(master), O_RDWR | O_NOCTTY);
+    if (terminal < 0 || tcgetattr(terminal, &raw) != 0) {
+        return E_DEVICE;
+    }
+    cfmakeraw(&raw);
+    tcsetattr(terminal, TCSANOW, &raw);
+    unlink(deviceName);
+    if (symlink(ptsname(master), deviceName) != 0) {
+        return E_DEVICE;
+    }
+    if (linkCount < 64) {
+        snprintf(links[linkCount++], sizeof links[0], "%s", deviceName);
+    }
+    pthread_create(&thread, NULL, echo, (void *)(long)master);
+    pthread_detach(thread);
+    return 0;
+}
+
+/* Test-side control: a device comes in range; an empty pin is none. */
+int idlStubBtAddDevice(const char *name, const char *addr, const char *pin)
+{
+    if (inRangeCount == 16) {
+        return E_DEVICE;
+    }
+    snprintf(inRange[inRangeCount].name, sizeof inRange[0].name, "%s", name);
+    snprintf(inRange[inRangeCount].address, sizeof inRange[0].address, "%s", addr);
+    snprintf(inRange[inRangeCount++].pin, sizeof inRange[0].pin, "%s", pin != NULL ? pin : "");
+    return 0;
+}
+
+/* Test-side control: a remote client asks to connect. */
+int idlStubBtIncoming(void)
+{
+    pendingClients++;
+    return 0;
+}
+
+/* Test-side control: the remote device drops the connection. */
+int idlStubBtDisconnect(int dev)
+{
+    if (dev < 0 || dev >= 64 || closeCallbacks[dev] == NULL) {
+        return E_DEVICE;
+    }
+    closeCallbacks[dev]();
     return 0;
 }

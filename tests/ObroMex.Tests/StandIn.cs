@@ -16,5 +16,17 @@ namespace ObroMex.Tests
         /// <summary>A key event; 1 when a callback got it.</summary>
         [DllImport(Library)]
         public static extern int idlStubKey(int keycode);
+
+        /// <summary>A Bluetooth device comes in range; an empty pin is none.</summary>
+        [DllImport(Library)]
+        public static extern int idlStubBtAddDevice(string name, string addr, string pin);
+
+        /// <summary>A remote Bluetooth client asks to connect.</summary>
+        [DllImport(Library)]
+        public static extern int idlStubBtIncoming();
+
+        /// <summary>Remote Bluetooth device number dev drops the connection.</summary>
+        [DllImport(Library)]
+        public static extern int idlStubBtDisconnect(int dev);
     }
 }
