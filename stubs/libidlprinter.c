@@ -149,7 +149,7 @@ int idlCfgExportAll(const char *filename)
     if (f == NULL) {
         return E_FILE;
     }
-    findSetting(NULL);
+    findSetting(NULL); /* seeds the factory settings */
     for (int i = 0; i < settingCount; i++) {
         fprintf(f, "%s=%s\n", settingNames[i], settingValues[i]);
     }
