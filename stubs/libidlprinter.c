@@ -194,11 +194,11 @@ typedef struct { int width, height, margin; unsigned char *dots; } Page;
 
 static Page **pages;
 static int pageCount, selected;
-static int posX, posY, alignment = 1, direction, widthMag = 1, heightMag = 1, clipping;
-static int renderedWidth, renderedHeight, textSize = 12, textRatio = 100, textEncoding;
+static int posX, posY, alignment = 1, widthMag = 1, heightMag = 1, clipping;
+static int renderedWidth, renderedHeight, textSize = 12, textRatio = 100;
 static char barcodeType[16];
 static int barHeight, barWide, barNarrow, barMag, barText, barTextHeight, barTextDistance;
-static int barTextWidthMag, barTextHeightMag, barTextRatio, barEncoding;
+static int barTextWidthMag, barTextHeightMag, barTextRatio;
 static int barOptions[8], faultyLeft, faultyRight;
 static Page *target;
 static int boxLeft, boxTop, boxWidth, boxHeight;
@@ -252,7 +252,7 @@ int idlSelectDrawing(int id)
 
 int idlSetPrintPosition(int x, int y) { posX = x; posY = y; return 0; }
 int idlSetAlignment(int align) { alignment = align; return 0; }
-int idlSetDirection(int dir) { direction = dir; return 0; }
+int idlSetDirection(int dir) { (void)dir; return 0; }
 int idlSetMagnification(int widthmag, int heightmag) { widthMag = widthmag; heightMag = heightmag; return 0; }
 int idlSetClipping(int flag) { clipping = flag; return 0; }
 int idlGetRenderedWidth(void) { return renderedWidth; }
@@ -425,7 +425,7 @@ int idlRenderTextBox(const unsigned char *data, int length, int boxW, int boxH, 
         verticalOffset, lineDelimiter, softDelimiter, -1, -1);
 }
 
-int idlSetTextCharEncoding(int encodingId) { textEncoding = encodingId; return 0; }
+int idlSetTextCharEncoding(int encodingId) { (void)encodingId; return 0; }
 int idlSetTextFont(const char *name) { (void)name; return 0; }
 int idlSetTextSize(int points) { textSize = points; return 0; }
 int idlSetTextSlant(int slant) { (void)slant; return 0; }
@@ -461,7 +461,7 @@ int idlSetBarcodeHeight(int height) { barHeight = height; return 0; }
 int idlSetBarcodeRatio(int wide, int narrow) { barWide = wide; barNarrow = narrow; return 0; }
 int idlSetBarcodeWidthMag(int widthmag) { barMag = widthmag; return 0; }
 int idlSetBarcodeFaultyDotAdj(int left, int right) { faultyLeft = left; faultyRight = right; return 0; }
-int idlSetBarcodeEnc(int encodingId) { barEncoding = encodingId; return 0; }
+int idlSetBarcodeEnc(int encodingId) { (void)encodingId; return 0; }
 int idlSetBarcodeDisableText(void) { barText = 0; return 0; }
 
 int idlSetBarcodeOption(int optid, int optval)
