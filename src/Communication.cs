@@ -1436,8 +1436,12 @@ namespace ObroMex
             public void Open()
             {
                 // The FileStream constructor throws rather than returning null, so isOpen is set
-                // only when opening succeeded. A second call replaces the field, and only the
-                // stream in the field is closed by Close and Dispose.
+                // only when opening succeeded. A second call keeps the stream already open.
+                if (isOpen)
+                {
+                    return;
+                }
+
                 fileStream = new FileStream(devicePath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
                 if (fileStream != null)
                 {

@@ -13,10 +13,10 @@ namespace ObroMex
     {
         /// <summary>
         /// The count tracks queued events: BackendEvent releases one per event, and Worker waits
-        /// for one per dequeue. Releasing past 64 throws SemaphoreFullException, which BackendEvent
-        /// catches and logs.
+        /// for one per dequeue. The add accessor creates it with each worker, and its maximum
+        /// is not reached, so no queued event is left without a signal.
         /// </summary>
-        private Semaphore eventQueuePool = new Semaphore(0, 64);    // Max queue 64 events
+        private Semaphore eventQueuePool = null;
         private ConfigurationEventHandler eventHandler = null;
         /// <summary>
         /// Kept in a field for the object's lifetime, so the delegate handed to native code is not
@@ -50,10 +50,10 @@ namespace ObroMex
             add
             {
                 // Only the first subscription registers the native callback and starts the worker.
-                // Later adds replace the handler rather than combine with it, so at most one
-                // handler is called.
+                // Later adds combine with the handlers already set.
                 if (eventHandler == null)
                 {
+                    eventQueuePool = new Semaphore(0, Int32.MaxValue);
                     configurationCallback = backendEventHandler;
                     NativeMethods.idlRegisterCallbackConfiguration(configurationCallback);
                     eventQueueSync = Queue.Synchronized(eventQueue);
@@ -61,13 +61,13 @@ namespace ObroMex
                     worker.Start();
                 }
 
-                eventHandler = value;
+                eventHandler += value;
             }
 
             remove
             {
-                // Any remove shuts down when a handler is set, whichever delegate is passed.
-                if (eventHandler != null)
+                // Removing the last handler shuts down.
+                if (eventHandler != null && eventHandler - value == null)
                 {
                     NativeMethods.idlUnregisterCallbackConfiguration();
                     // Unregistering first stops new native events. The null marker then goes in
@@ -79,11 +79,11 @@ namespace ObroMex
                     eventQueueSync.Enqueue(null);
                     eventQueuePool.Release(1);
                     worker.Join();
-                    // The semaphore is closed here and is not recreated.
+                    // The semaphore is closed here, and the next add creates a new one.
                     eventQueuePool.Close();
                 }
 
-                eventHandler = null;
+                eventHandler -= value;
             }
         }
 
@@ -191,8 +191,7 @@ namespace ObroMex
         }
 
         /// <summary>
-        /// Called from native code for each changed parameter. The event is queued before Release,
-        /// so if Release throws, the event stays queued and goes out with a later signal.
+        /// Called from native code for each changed parameter. The event is queued before Release.
         /// Exceptions are caught so none reach the native caller.
         /// </summary>
         internal void BackendEvent(string parameterName)
@@ -229,8 +228,8 @@ namespace ObroMex
                         break;
                     }
 
-                    // The handler is read for each event, so a replacement takes effect from the
-                    // next event.
+                    // The handler is read for each event, so an added or removed handler takes
+                    // effect from the next event.
                     if (eventHandler != null)
                     {
                         eventHandler(this, args);

@@ -774,24 +774,31 @@ namespace ObroMex {
 				// entirely.
 				if (Advanced.parameter1.HasValue) {
 					returnValue = NativeMethods.idlSetBarcodeOption(1, Advanced.parameter1.Value);
+					NativeMethods.HandleError(returnValue);
 				}
 				if (Advanced.parameter2.HasValue) {
 					returnValue = NativeMethods.idlSetBarcodeOption(2, Advanced.parameter2.Value);
+					NativeMethods.HandleError(returnValue);
 				}
 				if (Advanced.parameter3.HasValue) {
 					returnValue = NativeMethods.idlSetBarcodeOption(3, Advanced.parameter3.Value);
+					NativeMethods.HandleError(returnValue);
 				}
 				if (Advanced.parameter4.HasValue) {
 					returnValue = NativeMethods.idlSetBarcodeOption(4, Advanced.parameter4.Value);
+					NativeMethods.HandleError(returnValue);
 				}
 				if (Advanced.parameter5.HasValue) {
 					returnValue = NativeMethods.idlSetBarcodeOption(5, Advanced.parameter5.Value);
+					NativeMethods.HandleError(returnValue);
 				}
 				if (Advanced.parameter6.HasValue) {
 					returnValue = NativeMethods.idlSetBarcodeOption(6, Advanced.parameter6.Value);
+					NativeMethods.HandleError(returnValue);
 				}
 				if (Advanced.parameter7.HasValue) {
 					returnValue = NativeMethods.idlSetBarcodeOption(7, Advanced.parameter7.Value);
+					NativeMethods.HandleError(returnValue);
 				}
 
 				// The length is a byte count in the encoding of byteData, not a character count.

@@ -410,20 +410,20 @@ namespace ObroMex
                             NativeMethods.idlUIRegisterCallbackMouseDown(ObjectId, downCallback);
                         }
 
-                        mouseDown = value;
+                        mouseDown += value;
                     }
 
                     remove
                     {
-                        if (mouseDown != null)
+                        if (mouseDown != null && mouseDown - value == null)
                         {
-                            // if there is one subscriber less, unregister the event 
+                            // if the last subscriber is gone, unregister the event 
                             // with the backend
                             NativeMethods.idlUIUnregisterCallbackMouseDown(ObjectId, downCallback);
                             downCallback = null;
                         }
 
-                        mouseDown = null;
+                        mouseDown -= value;
                     }
                 }
 
@@ -438,20 +438,20 @@ namespace ObroMex
                             NativeMethods.idlUIRegisterCallbackMouseUp(ObjectId, upCallback);
                         }
 
-                        mouseUp = value;
+                        mouseUp += value;
                     }
 
                     remove
                     {
-                        if (mouseUp != null)
+                        if (mouseUp != null && mouseUp - value == null)
                         {
-                            // if there is one subscriber less, unregister the event 
+                            // if the last subscriber is gone, unregister the event 
                             // with the backend
                             NativeMethods.idlUIUnregisterCallbackMouseUp(ObjectId, upCallback);
                             upCallback = null;
                         }
 
-                        mouseUp = null;
+                        mouseUp -= value;
                     }
                 }
 
@@ -466,20 +466,20 @@ namespace ObroMex
                             NativeMethods.idlUIRegisterCallbackMouseMove(ObjectId, moveCallback);
                         }
 
-                        mouseMove = value;
+                        mouseMove += value;
                     }
 
                     remove
                     {
-                        if (mouseMove != null)
+                        if (mouseMove != null && mouseMove - value == null)
                         {
-                            // if there is one subscriber less, unregister the event 
+                            // if the last subscriber is gone, unregister the event 
                             // with the backend
                             NativeMethods.idlUIUnregisterCallbackMouseMove(ObjectId, moveCallback);
                             moveCallback = null;
                         }
 
-                        mouseMove = null;
+                        mouseMove -= value;
                     }
                 }
 
@@ -1077,14 +1077,14 @@ namespace ObroMex
                     add
                     {
                         UninstallTimer();
-                        tick = value;
+                        tick += value;
                         InstallTimer();
                     }
 
                     remove
                     {
                         UninstallTimer();
-                        tick = null;
+                        tick -= value;
                         InstallTimer();
                     }
                 }
@@ -1271,7 +1271,7 @@ namespace ObroMex
             {
                 add
                 {
-                    eventHandlerDown = value;
+                    eventHandlerDown += value;
 
                     // KeyDown and KeyUp share one native button callback. It is registered when
                     // the first of the two handlers is attached and released only when both are
@@ -1285,7 +1285,7 @@ namespace ObroMex
 
                 remove
                 {
-                    eventHandlerDown = null;
+                    eventHandlerDown -= value;
 
                     if (buttonCallback != null && eventHandlerDown == null && eventHandlerUp == null)
                     {
@@ -1299,7 +1299,7 @@ namespace ObroMex
             {
                 add
                 {
-                    eventHandlerUp = value;
+                    eventHandlerUp += value;
 
                     if (buttonCallback == null && eventHandlerUp != null)
                     {
@@ -1310,7 +1310,7 @@ namespace ObroMex
 
                 remove
                 {
-                    eventHandlerUp = null;
+                    eventHandlerUp -= value;
 
                     if (buttonCallback != null && eventHandlerDown == null && eventHandlerUp == null)
                     {

@@ -224,6 +224,9 @@ namespace ObroMex.Tests
                 Assert.Equal(string.Empty, usb.HIDName);
                 usb.Open();
                 Assert.True(usb.IsOpen);
+                System.IO.FileStream stream = usb.GetStream();
+                usb.Open();
+                Assert.Same(stream, usb.GetStream());
                 usb.GetStream().Write(new byte[] { 4, 2 }, 0, 2);
                 usb.Close();
                 Assert.False(usb.IsOpen);

@@ -40,10 +40,44 @@ namespace ObroMex.Tests
             using (SemaphoreSlim updated = new SemaphoreSlim(0))
             {
                 string name = null;
-                config.Updated += (sender, e) => { name = e.ParameterName; updated.Release(); };
+                int counted = 0;
+                Configuration.ConfigurationEventHandler count = (sender, e) => counted++;
+                Configuration.ConfigurationEventHandler handler = (sender, e) => { name = e.ParameterName; updated.Release(); };
+                config.Updated += count;
+                config.Updated += handler;
                 config.SetParameter(BaudRate, 9600);
                 Assert.True(updated.Wait(5000));
-                Assert.Equal(BaudRate, name);
+                Assert.Equal((BaudRate, 1), (name, counted));
+
+                config.Updated -= count;
+                config.Updated -= handler;
+                config.Updated += handler;
+                config.SetParameter(BaudRate, 9600);
+                Assert.True(updated.Wait(5000));
+                Assert.Equal(1, counted);
+            }
+        }
+
+        [Fact]
+        public void UpdatesQueuedBehindASlowHandlerAllArriveBeforeTheHandlerIsRemoved()
+        {
+            using (Configuration config = new Configuration())
+            using (SemaphoreSlim entered = new SemaphoreSlim(0))
+            using (ManualResetEventSlim gate = new ManualResetEventSlim())
+            {
+                int counted = 0;
+                Configuration.ConfigurationEventHandler handler = (sender, e) => { entered.Release(); gate.Wait(); counted++; };
+                config.Updated += handler;
+                config.SetParameter(BaudRate, 9600);
+                Assert.True(entered.Wait(5000));
+                // One more update than the 64 that could once be signalled while the handler runs.
+                for (int i = 0; i < 65; i++)
+                {
+                    config.SetParameter(BaudRate, 9600);
+                }
+                gate.Set();
+                Assert.True(System.Threading.Tasks.Task.Run(() => config.Updated -= handler).Wait(5000));
+                Assert.Equal(66, counted);
             }
         }
 

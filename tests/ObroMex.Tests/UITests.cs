@@ -18,23 +18,29 @@ namespace ObroMex.Tests
                 rectangle.MouseDown += (sender, e) => seen += "down " + e.X + "," + e.Y + ";";
                 rectangle.MouseUp += (sender, e) => seen += "up;";
                 rectangle.MouseMove += (sender, e) => seen += "move;";
+                UI.Canvas.MouseEventHandler second = (sender, e) => seen += "second;";
+                rectangle.MouseDown += second;
                 UI.Canvas c = canvas + rectangle;
 
                 int id = idlStubTouch(0, 20, 30);
                 idlStubTouch(2, 21, 31);
                 idlStubTouch(1, 21, 31);
-                Assert.Equal("down 20,30;move;up;", seen);
+                Assert.Equal("down 20,30;second;move;up;", seen);
+                rectangle.MouseDown -= second;
+                seen = string.Empty;
+                idlStubTouch(0, 20, 30);
+                Assert.Equal("down 20,30;", seen);
 
                 c -= rectangle;
                 int background = idlStubTouch(0, 20, 30);
                 Assert.NotEqual(0, background);
                 Assert.NotEqual(id, background);
-                Assert.Equal("down 20,30;move;up;", seen);
+                Assert.Equal("down 20,30;", seen);
 
                 c += rectangle;
                 canvas.Clear();
                 Assert.NotEqual(id, idlStubTouch(0, 20, 30));
-                Assert.Equal("down 20,30;move;up;", seen);
+                Assert.Equal("down 20,30;", seen);
                 Assert.Throws<ArgumentNullException>(() => canvas + null);
             }
         }
@@ -79,8 +85,9 @@ namespace ObroMex.Tests
             using (UI.Canvas canvas = new UI.Canvas())
             using (UI.Canvas.Timer timer = new UI.Canvas.Timer())
             {
-                int ticks = 0;
+                int ticks = 0, counted = 0;
                 timer.Interval = 10;
+                timer.Tick += (sender, e) => counted++;
                 timer.Tick += (sender, e) =>
                 {
                     if (++ticks == 3)
@@ -90,7 +97,7 @@ namespace ObroMex.Tests
                 };
                 timer.Start();
                 canvas.Run();
-                Assert.Equal(3, ticks);
+                Assert.Equal((3, 3), (ticks, counted));
             }
         }
 
@@ -120,12 +127,18 @@ namespace ObroMex.Tests
             using (UI.Keypad keypad = new UI.Keypad())
             {
                 char down = '\0', up = '\0';
+                int downs = 0;
+                UI.Keypad.KeyEventHandler count = (sender, e) => downs++;
+                keypad.KeyDown += count;
                 keypad.KeyDown += (sender, e) => down = e.KeyChar;
                 keypad.KeyUp += (sender, e) => up = e.KeyChar;
                 Assert.Equal(1, idlStubKey(193));
-                Assert.Equal(('A', '\0'), (down, up));
+                Assert.Equal(('A', '\0', 1), (down, up, downs));
                 idlStubKey(65);
                 Assert.Equal('A', up);
+                keypad.KeyDown -= count;
+                idlStubKey(194);
+                Assert.Equal(('B', 1), (down, downs));
             }
         }
 
